@@ -1681,6 +1681,7 @@ public class Controller : Animal {
 			PlayerHealth.setHealth(getHealth(),Health);
 			PlayerStats.CurrentHunger = PlayerStats.MaxHunger;
 			PlayAnimation("Wakeup");	
+			gameObject.tag = "Player";
 			}
 		}else if(GameManager.currentMode == GameManager.GameMode.OFFLINE)
 		{
@@ -1690,6 +1691,7 @@ public class Controller : Animal {
 			PlayerHealth.setHealth(getHealth(),Health);
 			PlayerStats.CurrentHunger = PlayerStats.MaxHunger;
 			PlayAnimation("Wakeup");	
+			gameObject.tag = "Player";
 		}
 	}
 	

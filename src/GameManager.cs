@@ -174,6 +174,10 @@ public class GameManager : SingletonForScripts<GameManager>
     //Function will be called from lvl manager on level up to setup up Current Player Status According to the level and XP 
     public void SetCurrentPlayerSetUp()
     {
+        Controller player = GameObject.FindWithTag("Player").GetComponent<Controller>();
+        player.Health += (int)Constants.IncresePlayerHealthBy[UserPrefs.CurrentLevel];
+        player.setHealth(player.Health);
+        player.PlayerHealth.setHealth(player.getHealth(), player.Health);
     }
     #endregion
 

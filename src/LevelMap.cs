@@ -67,7 +67,7 @@ public class LevelMap : MonoBehaviour
     {
         // Update repeats this mode test once after each enable and fetches Player again on that
         // first frame.
-        if (GameManager.currentMode == GameManager.GameMode.Offfline)
+        if (GameManager.currentMode == GameManager.GameMode.OFFLINE)
         {
             Player = GameObject.FindWithTag("Player").transform;
         }
@@ -361,7 +361,7 @@ public class LevelMap : MonoBehaviour
         // the current position.
         if (!setPlayer)
         {
-            if (GameManager.currentMode == GameManager.GameMode.Offfline)
+            if (GameManager.currentMode == GameManager.GameMode.OFFLINE)
             {
                 Player = GameObject.FindWithTag("Player").transform;
             }
