@@ -122,18 +122,13 @@ public static class Scenes
         go.GetComponent<BehaviorTree>().enabled = !active && !enemy;
         go.GetComponent<PlayerStatsSystem>().isActivePlayer = active;
         go.GetComponent<PlayerStatsSystem>().enabled = !enemy;
-        if (!active)
-        {
-            SphereCollider reach = go.AddComponent<SphereCollider>();
-            reach.isTrigger = true;
-            reach.radius = 2;
-        }
+        go.GetComponent<CapsuleCollider>().isTrigger = !active;
         return go;
     }
 
     static GameObject Prey(string name, string tag, float x, float z, float health)
     {
-        GameObject go = At(Tagged(Make(name, null, typeof(Charactor), typeof(Animator), typeof(Rigidbody), typeof(CapsuleCollider),
+        GameObject go = At(Tagged(Make(name, null, typeof(Charactor), typeof(Animator), typeof(Rigidbody),
             typeof(BehaviorTree), typeof(NavMeshAgent), typeof(PhotonView), typeof(GrabObject)), tag), x, z);
         SphereCollider reach = go.AddComponent<SphereCollider>();
         reach.isTrigger = true;

@@ -62,6 +62,22 @@ public class PlayerCollisionSystem : MonoBehaviour
         }
     }
 
+    // Meat that is eaten or stored is gone without a trigger exit.
+    void Update()
+    {
+        if (canEat && !TargetEatObject)
+            ForgetMeat();
+    }
+
+    void ForgetMeat()
+    {
+        canEat = false;
+        TargetEatObject = null;
+        SingletonForScripts<UIReferenceManager>.Instance.HideButton("Eat");
+        SingletonForScripts<UIReferenceManager>.Instance.HideButton("Store");
+        SingletonForScripts<UIReferenceManager>.Instance.HideButton("Grab");
+    }
+
     void OnTriggerExit(Collider other)
     {
         if (!GetComponent<PlayerStatsSystem>().isActivePlayer)
@@ -75,13 +91,7 @@ public class PlayerCollisionSystem : MonoBehaviour
             ui.HideButton("Drink");
         }
         if (ReferenceEquals(obj, TargetEatObject))
-        {
-            canEat = false;
-            TargetEatObject = null;
-            ui.HideButton("Eat");
-            ui.HideButton("Store");
-            ui.HideButton("Grab");
-        }
+            ForgetMeat();
         if (ReferenceEquals(obj, DenObject))
         {
             DenObject = null;

@@ -224,7 +224,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToList()) go.destroyed = true;
+            foreach (GameObject go in objects.ToList())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); invokes.Clear(); routines.Clear(); destroyQueue.Clear(); loaded.Clear(); deferred.Clear();
             contacts.Clear(); Errors.Clear();
             deferring = buildingTemplate = 0;
@@ -486,7 +490,9 @@ namespace UnityEngine
                         now.Add(Tuple.Create(a, b));
                 }
             foreach (Tuple<Collider, Collider> pair in now) Touch(pair, contacts.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
-            foreach (Tuple<Collider, Collider> pair in contacts.Where(p => !now.Contains(p)).ToList()) Touch(pair, "OnTriggerExit");
+            // As in Unity, a collider that is disabled or destroyed leaves without OnTriggerExit.
+            foreach (Tuple<Collider, Collider> pair in contacts.Where(p => !now.Contains(p) && colliders.Contains(p.Item1) && colliders.Contains(p.Item2)).ToList())
+                Touch(pair, "OnTriggerExit");
             contacts = now;
         }
 

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts a new world through the example's start, with empty saved progress.
+/// Exceptions thrown inside the game's callbacks fail the test.
+/// </summary>
+public abstract class World : IDisposable
+{
+    protected World()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "wolf-tests-PlayerPrefs.json");
+        PlayerPrefs.DeleteAll();
+        UserPrefs.FirstTimeGameRun = true;
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Into the offline level (online: the lobby's GamePlay), tutorial done unless asked.</summary>
+    protected static Controller Play(bool tutorialDone = true, bool online = false)
+    {
+        PlayerPrefs.SetInt("IsTutorialFinished", tutorialDone ? 1 : 0);
+        Host.Start(online);
+        if (!online)
+            Do("load 2");
+        Do("wait 0.2");
+        return Host.Player();
+    }
+
+    protected static string Do(string line)
+    {
+        return Host.Execute(line);
+    }
+
+    protected static GameObject Find(string name)
+    {
+        return Engine.Objects.First(g => g.name == name);
+    }
+
+    protected static T Get<T>(string name)
+    {
+        return Find(name).GetComponent<T>();
+    }
+
+    protected static void Teleport(Component wolf, float x, float z)
+    {
+        wolf.transform.position = new Vector3(x, 0, z);
+        Engine.Step();
+    }
+
+    protected static float XP
+    {
+        get { return UserPrefs.CurrentLevelXP; }
+    }
+
+    protected static bool Shown(string button)
+    {
+        return SingletonForScripts<UIReferenceManager>.Instance.GetButtonReferance(button).activeInHierarchy;
+    }
+
+    /// <summary>Kills the deer in front of the wolf (at 0, 14) with plain attacks.</summary>
+    protected static Charactor KillDeer(Controller wolf)
+    {
+        Teleport(wolf, 0, 12);
+        Charactor deer = Engine.Objects.First(g => g.name == "Deer").GetComponent<Charactor>();
+        for (int i = 0; i < 200 && !deer.IsDeath; i++)
+            Do("key Space");
+        Do("wait 1.1");
+        return deer;
+    }
+}
