@@ -238,7 +238,7 @@ public static class Scenes
         map.Map = mapImage;
         map.SelectedHome = new Sprite("home-selected");
         map.UnselectedHome = new Sprite("home");
-        foreach (FieldInfo blip in typeof(LevelMap).GetFields().Where(f => f.FieldType == typeof(RectTransform) && f.Name.EndsWith("Blip")))
+        foreach (FieldInfo blip in typeof(LevelMap).GetFields().Where(f => f.FieldType == typeof(RectTransform) && f.Name.Contains("Blip")))
         {
             GameObject mark = UI(blip.Name, mapImage, typeof(Image));
             UI("Arrow", mark.transform);

@@ -283,4 +283,274 @@ public class JobTests : World
         Assert.NotNull(rival.GetComponent<PlayerStatsSystem>().PlayerStatsHandler);
         Assert.False(Shown("JoinClan"));
     }
+
+    [Fact]
+    public void Job17_RoarCallsFarPartnersAndHoldsTheWolf()
+    {
+        Controller wolf = Play();
+        Teleport(wolf, 0, 30);
+        Do("press Roar");
+        Assert.Equal(new Vector3(0, 2, 25), Find("Luna").transform.position);
+        Assert.True(wolf.GetComponent<AudioSource>().isPlaying);
+        Do("axis Vertical 1");
+        Do("wait 2.5");
+        Assert.Equal(30, wolf.transform.position.z);
+        Do("wait 1");
+        Assert.True(wolf.transform.position.z > 30);
+    }
+
+    [Fact]
+    public void Job18_IdleWolfRestsAndMovingWakesIt()
+    {
+        Controller wolf = Play();
+        Do("wait 10.2");
+        Assert.True(wolf.isResting);
+        Assert.Equal("Rest", wolf.GetComponent<Animator>().triggers.Last());
+        Do("axis Vertical 1");
+        Do("wait 0.2");
+        Assert.False(wolf.isResting);
+    }
+
+    [Fact]
+    public void Job19_HurtDeathLeadAndRevive()
+    {
+        Controller wolf = Play();
+        Do("send Wolf gethit 5");
+        Assert.Equal(15, wolf.getHealth());
+        Assert.Equal(0.75f, wolf.PlayerHealth.HealthBar.fillAmount);
+        Do("send Wolf gethit 15");
+        Assert.Equal("deadPlayer", wolf.tag);
+        Assert.Equal("Player", Find("Luna").tag);
+        Do("send deadPlayer SetPlayerAlive");
+        Assert.False(wolf.IsDeath);
+        Assert.Equal("PlayerPartner", wolf.tag);
+
+        wolf = Play();
+        UnityEngine.Object.DestroyImmediate(Find("Luna"));
+        Do("send Wolf gethit 20");
+        Do("wait 3.9");
+        Assert.Empty(GameObject.FindGameObjectsWithTag("PopUp"));
+        Do("wait 0.2");
+        Do("key Escape");
+        Assert.Equal("Revive(Clone)", GameObject.FindWithTag("PopUp").name);
+        Do("send PopUp OnButtonPress Revive");
+        Assert.False(wolf.IsDeath);
+        Assert.Equal(20, wolf.getHealth());
+        Assert.Same(wolf.gameObject, GameObject.FindWithTag("Player"));
+
+        Do("send Wolf gethit 20");
+        Do("wait 4.1");
+        Do("send PopUp OnButtonPress Restart");
+        Do("wait 4.9");
+        Assert.Same(wolf.gameObject, GameObject.FindWithTag("deadPlayer"));
+        Do("wait 0.2");
+        Assert.False(wolf);
+        Assert.Equal("GamePlay", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job20_XpLevelsUpAndGrowsTheCub()
+    {
+        Controller wolf = Play();
+        Do("send LevelManager IncreaseInXp 40");
+        Assert.Equal("Xp +40", Find("GetPoints(Clone)").GetComponentInChildren<Text>().text);
+        Assert.Equal("XP : 40/500", Get<LevelManager>("LevelManager").XpText.text);
+        Do("send LevelManager GivePoints");
+        Assert.Equal(1, UserPrefs.CurrentLevel);
+        Assert.Equal("Lvl 2", Find("Level").GetComponentInChildren<Text>().text);
+        Assert.Equal(2, UserPrefs.Gems);
+        Assert.Equal(20 + 8, wolf.getHealth());
+        Assert.NotNull(GameObject.Find("Effects/LevelUpEffect(Clone)") ?? GameObject.Find("LevelUpEffect(Clone)"));
+        Assert.Equal("LevelUp(Clone)", GameObject.FindWithTag("PopUp").name);
+        Do("send PopUp OnButtonPress Ok");
+        Do("wait 3");
+        Assert.Equal("Enjoying(Clone)", GameObject.FindWithTag("PopUp").name);
+        Do("send PopUp OnButtonPress Yes");
+        Assert.True(UserPrefs.hasRated);
+        Assert.Equal(Constants.ANDROID_RATEUS_LINK, Application.openedURL);
+
+        PlayerPrefs.SetInt("hasCub", 1);
+        PlayerPrefs.SetInt("CurrentLevel", 5);
+        PlayerPrefs.SetFloat("CurrentLevelXP", 3500);
+        UserPrefs.FirstTimeGameRun = true;
+        Play();
+        Do("send LevelManager GivePoints");
+        Assert.True(UserPrefs.isGrownCubUp);
+        Assert.Single(GameObject.FindGameObjectsWithTag("PlayerPartner"), g => Constants.Lion_Names.Contains(g.name));
+        Do("send LevelManager ActiveLioness");
+        Assert.NotNull(GameObject.Find("WolfFemalePartner(Clone)"));
+    }
+
+    [Fact]
+    public void Job21_SavedClanComesBackNextLevel()
+    {
+        Controller wolf = Play();
+        GameObject rival = Find("Rival");
+        Teleport(wolf, 5, 14);
+        Do("press JoinClan");
+        string name = rival.name;
+        Teleport(wolf, 0, 24);
+        Do("send GameManager SaveAllData");
+        Do("load 2");
+        Do("wait 0.2");
+        Assert.Equal(new Vector3(0, 0, 24), Host.Player().transform.position);
+        Assert.Equal("PlayerPartner", GameObject.Find(name).tag);
+        Assert.NotNull(GameObject.Find("Luna"));
+    }
+
+    [Fact]
+    public void Job22_NightVisionOnlyAtNight()
+    {
+        Play();
+        DemoAdvancedNightVision vision = SingletonForScripts<EffectReferance>.Instance.NightVision.GetComponent<DemoAdvancedNightVision>();
+        Assert.False(Shown("NightVision"));
+        Get<UniStormMobileWeatherSystem_C>("UniStorm").startTime = 20 / 24f;
+        Do("wait 0.1");
+        Do("press NightVision");
+        Assert.True(vision.enabled);
+        Do("press NightVision");
+        Assert.False(vision.enabled);
+        Do("press NightVision");
+        Get<UniStormMobileWeatherSystem_C>("UniStorm").startTime = 8 / 24f;
+        Do("wait 0.1");
+        Assert.False(Shown("NightVision"));
+        Assert.False(vision.enabled);
+        Do("send EffectReferance ShowEffect DustStorm");
+        Assert.True(Find("DustStorm").activeSelf);
+        Do("send EffectReferance HideEffect DustStorm");
+        Assert.False(Find("DustStorm").activeSelf);
+    }
+
+    [Fact]
+    public void Job23_MapPlacesBlipsAndScrollsToThePlayer()
+    {
+        PlayerPrefs.SetInt("DenCaptured1", 1);
+        Play();
+        UnityEngine.Object.Instantiate(Resources.Load(Constants.Cub), new Vector3(100, 0, 0), Quaternion.identity);
+        Do("send MapPanel SetActive True");
+        Do("wait 0.1");
+        LevelMap map = Get<LevelMap>("MapPanel");
+        Assert.Equal(new Vector3(512, 512, 0), map.PlayerBlip.localPosition);
+        Assert.Equal(563.2f, map.CubBlip.localPosition.x, 2);
+        Assert.Equal("home-selected", map.homeBlip1.GetComponent<Image>().sprite.name);
+        Assert.Equal("home", map.homeBlip2.GetComponent<Image>().sprite.name);
+        Assert.Equal(0.5f, Get<ScrollRect>("MapPanel").verticalNormalizedPosition);
+
+        Play(online: true);
+        Do("send MapPanel SetActive True");
+        Assert.Single(GameObject.FindGameObjectsWithTag("PlayerBlip"));
+        Do("send MapPanel SetActive False");
+        Assert.Empty(GameObject.FindGameObjectsWithTag("PlayerBlip"));
+    }
+
+    [Fact]
+    public void Job24_BackKeyClosesOpensAndQuits()
+    {
+        Play();
+        Do("key Escape");
+        Assert.Equal("Quit(Clone)", GameObject.FindWithTag("PopUp").name);
+        Do("key Escape");
+        Assert.Null(GameObject.FindWithTag("PopUp"));
+        UnityEngine.Object.Instantiate(Resources.Load(Constants.LoadingUi));
+        Do("key Escape");
+        Do("wait 0.02");
+        Assert.Null(GameObject.FindWithTag("LoadingUi"));
+        Do("key Escape");
+        Do("send PopUp OnButtonPress Yes");
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void Job25_DenViewFollowsTheCubAndClanMealPlays()
+    {
+        Controller wolf = Play();
+        GameObject cub = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(Constants.Cub), new Vector3(5, 0, 5), Quaternion.identity);
+        Do("send LevelManager CubDenView 0");
+        Assert.Same(cub.transform, Camera.main.GetComponent<SmoothFollow>().target);
+        Do("send LevelManager CloseDenView");
+        Assert.Same(wolf.transform.FindChild("FollowTarget"), Camera.main.GetComponent<SmoothFollow>().target);
+        Do("send LevelManager EatClanAnimation");
+        Assert.NotNull(GameObject.Find("RibCage_Meat(Clone)"));
+        Assert.False(GameObject.FindWithTag("InGameHud"));
+        Assert.True(wolf.isAIActive);
+        Do("wait 7");
+        Assert.True(GameObject.FindWithTag("InGameHud"));
+        Assert.False(wolf.isAIActive);
+        Assert.False(wolf.GetComponent<BehaviorTree>().enabled);
+    }
+
+    [Fact]
+    public void Job26_TutorialStepsAndFinish()
+    {
+        Play(tutorialDone: false);
+        Assert.Contains("step 0: Use joystick to walk", Host.Status());
+        Do("axis Vertical 1");
+        Do("wait 0.1");
+        Do("axis Vertical 0");
+        Assert.Equal(1, UserPrefs.CurrentTutorialNumber);
+        Do("press Sprint");
+        Assert.Equal(2, UserPrefs.CurrentTutorialNumber);
+        UserPrefs.CurrentTutorialNumber = 9;
+        Do("send TutorialManager NextState");
+        Assert.True(UserPrefs.IsTutorialFinished);
+        Assert.Equal(1, PlayerPrefs.GetInt("IsTutorialFinished"));
+        Assert.Null(GameObject.FindWithTag("TutorialManager"));
+        Do("wait 10");
+        Assert.True(Find("MenuTutorial").activeSelf);
+    }
+
+    [Fact]
+    public void Job27_QuestCompletesWithPrize()
+    {
+        PlayerPrefs.SetInt("QuestIndex", 1);
+        Controller wolf = Play();
+        KillDeer(wolf);
+        Assert.Equal(1, PlayerPrefs.GetInt("QuestProgress"));
+        Teleport(wolf, -4, 15);
+        for (int i = 0; i < 10; i++)
+            Do("press Attack");
+        Assert.Equal(2 * Constants.XpKillAnimal + Constants.BigQuestCompletePrize, XP);
+        Assert.Equal("Hunt two deer", Find("Quest Complete(Clone)").GetComponent<PopUp>().MessageText.text);
+        Assert.Equal(2, PlayerPrefs.GetInt("QuestIndex"));
+    }
+
+    [Fact]
+    public void Job28_PurchaseCallbackAddsGemsOnlyWhenPaid()
+    {
+        Play();
+        Do("send GameManager PurchaseCompleted " + Constants.PACKAGE_3 + " true data signature");
+        Assert.Equal(0, UserPrefs.Gems);
+        SingletonForScripts<GameManager>.Instance.PurchaseCompleted(Constants.PACKAGE_3, true, "data", "signature");
+        Assert.Equal(Constants.PACKAGE_3_GEMS_AMOUNT, UserPrefs.Gems);
+        Assert.Contains(Constants.PACKAGE_3, Prime31.GoogleIAB.consumed);
+        Assert.Equal("80 Gems", GameObject.FindWithTag("PopUp").GetComponent<PopUp>().MessageText.text);
+        SingletonForScripts<GameManager>.Instance.PurchaseCompleted(Constants.PACKAGE_1, false, "data", "signature");
+        Assert.Equal(Constants.PACKAGE_3_GEMS_AMOUNT, UserPrefs.Gems);
+    }
+
+    [Fact]
+    public void Job29_WeatherClockRuns()
+    {
+        Play();
+        Assert.Equal(12, Get<UniStormMobileWeatherSystem_C>("UniStorm").Hour);
+        Do("wait 60");
+        Assert.Equal(13, Get<UniStormMobileWeatherSystem_C>("UniStorm").Hour);
+    }
+
+    [Fact]
+    public void Job30_OnlineKillIsAnnouncedOnceAndGoesThroughRpcs()
+    {
+        Controller wolf = Play(online: true);
+        Assert.Equal("GamePlay", Application.loadedLevelName);
+        Assert.True(GameObject.FindWithTag("InGameHud"));
+        Assert.NotNull(wolf.transform.FindChild("RunEffect(Clone)"));
+        Assert.Null(Find("Remote").transform.FindChild("RunEffect(Clone)"));
+        Charactor deer = KillDeer(wolf);
+        Assert.Equal("Player1 killed Deer", Find("PlayerList").GetComponent<PlayersInfo>().MessageText.text);
+        Assert.Equal(Constants.XpKillAnimal, XP);
+        Do("press Eat");
+        Do("wait 1.5");
+        Assert.False(deer);
+        Assert.Equal(Constants.XpKillAnimal + 25, XP);
+    }
 }
