@@ -372,7 +372,6 @@ public class JobTests : World
         PlayerPrefs.SetInt("hasCub", 1);
         PlayerPrefs.SetInt("CurrentLevel", 5);
         PlayerPrefs.SetFloat("CurrentLevelXP", 3500);
-        UserPrefs.FirstTimeGameRun = true;
         Play();
         Do("send LevelManager GivePoints");
         Assert.True(UserPrefs.isGrownCubUp);

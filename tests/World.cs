@@ -28,6 +28,7 @@ public abstract class World : IDisposable
     protected static Controller Play(bool tutorialDone = true, bool online = false)
     {
         PlayerPrefs.SetInt("IsTutorialFinished", tutorialDone ? 1 : 0);
+        UserPrefs.FirstTimeGameRun = true;
         Host.Start(online);
         if (!online)
             Do("load 2");
