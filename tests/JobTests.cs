@@ -36,7 +36,7 @@ public class JobTests : World
             Do("wait 0.1");
             Assert.Equal("loaded MainMenu", Do("load 0"));
             Assert.Contains("Wolf1", PlayerPrefs.GetString("Units"));
-            Assert.Single(GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "GameManager"));
+            Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), g => g.name == "GameManager");
         }
         finally { Console.SetOut(console); }
     }
@@ -182,6 +182,14 @@ public class JobTests : World
         Assert.Equal(1, UserPrefs.StoredFood);
         Assert.False(deer);
         Assert.False(Shown("Store"));
+        Teleport(wolf, -4, 15);
+        for (int i = 0; i < 10; i++)
+            Do("press Attack");
+        Do("wait 1.1");
+        UserPrefs.StoredFood = Constants.StorageCapacity;
+        Do("press Store");
+        Assert.Equal(Constants.StorageCapacity, UserPrefs.StoredFood);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Meat"));
     }
 
     [Fact]
@@ -360,7 +368,7 @@ public class JobTests : World
         Assert.Equal("Lvl 2", Find("Level").GetComponentInChildren<Text>().text);
         Assert.Equal(2, UserPrefs.Gems);
         Assert.Equal(20 + 8, wolf.getHealth());
-        Assert.NotNull(GameObject.Find("Effects/LevelUpEffect(Clone)") ?? GameObject.Find("LevelUpEffect(Clone)"));
+        Assert.NotNull(GameObject.Find("LevelUpEffect(Clone)"));
         Assert.Equal("LevelUp(Clone)", GameObject.FindWithTag("PopUp").name);
         Do("send PopUp OnButtonPress Ok");
         Do("wait 3");
@@ -430,6 +438,7 @@ public class JobTests : World
         Do("wait 0.1");
         LevelMap map = Get<LevelMap>("MapPanel");
         Assert.Equal(new Vector3(512, 512, 0), map.PlayerBlip.localPosition);
+        Assert.Equal(400 / 2000f * 1024, map.stagBlip.localPosition.x, 3);
         Assert.Equal(563.2f, map.CubBlip.localPosition.x, 2);
         Assert.Equal("home-selected", map.homeBlip1.GetComponent<Image>().sprite.name);
         Assert.Equal("home", map.homeBlip2.GetComponent<Image>().sprite.name);
