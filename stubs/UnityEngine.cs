@@ -245,7 +245,7 @@ namespace UnityEngine
         }
 
         /// <summary>Builds objects as one scene: no Awake runs before all of them exist.</summary>
-        public static void Build(Action build)
+        static void Build(Action build)
         {
             deferring++;
             try { build(); }

@@ -113,7 +113,6 @@ namespace UnityEngine
         public Vector3 point;
         public Collider collider;
         public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics

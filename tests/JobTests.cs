@@ -182,10 +182,7 @@ public class JobTests : World
         Assert.Equal(1, UserPrefs.StoredFood);
         Assert.False(deer);
         Assert.False(Shown("Store"));
-        Teleport(wolf, -4, 15);
-        for (int i = 0; i < 10; i++)
-            Do("press Attack");
-        Do("wait 1.1");
+        KillDeer(wolf, -4, 17);
         UserPrefs.StoredFood = Constants.StorageCapacity;
         Do("press Store");
         Assert.Equal(Constants.StorageCapacity, UserPrefs.StoredFood);
@@ -235,10 +232,7 @@ public class JobTests : World
     [Fact]
     public void Job14_SleepTravelsInTimeAndWakes()
     {
-        Controller wolf = Play();
-        Teleport(wolf, 0, 24);
-        Do("press Pee");
-        Do("wait 2.5");
+        MarkDen(Play());
         float before = Get<UniStormMobileWeatherSystem_C>("UniStorm").startTime;
         Do("press Sleep");
         Assert.False(GameObject.FindWithTag("InGameHud"));
@@ -514,9 +508,7 @@ public class JobTests : World
         Controller wolf = Play();
         KillDeer(wolf);
         Assert.Equal(1, PlayerPrefs.GetInt("QuestProgress"));
-        Teleport(wolf, -4, 15);
-        for (int i = 0; i < 10; i++)
-            Do("press Attack");
+        KillDeer(wolf, -4, 17);
         Assert.Equal(2 * Constants.XpKillAnimal + Constants.BigQuestCompletePrize, XP);
         Assert.Equal("Hunt two deer", Find("Quest Complete(Clone)").GetComponent<PopUp>().MessageText.text);
         Assert.Equal(2, PlayerPrefs.GetInt("QuestIndex"));

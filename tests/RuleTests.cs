@@ -162,10 +162,7 @@ public class RuleTests : World
     [Fact]
     public void OwnedDenIsRestoredAndOffersSleep()
     {
-        Controller wolf = Play();
-        Teleport(wolf, 0, 24);
-        Do("press Pee");
-        Do("wait 3");
+        MarkDen(Play());
         Do("load 2");
         Do("wait 0.2");
         Assert.True(Get<DenScript>("DenArea1").OwnDen);

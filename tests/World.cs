@@ -67,14 +67,22 @@ public abstract class World : IDisposable
         return SingletonForScripts<UIReferenceManager>.Instance.GetButtonReferance(button).activeInHierarchy;
     }
 
-    /// <summary>Kills the deer in front of the wolf (at 0, 14) with plain attacks.</summary>
-    protected static Charactor KillDeer(Controller wolf)
+    /// <summary>Kills the deer standing at x, z (the first one ahead of the start by default) with plain attacks.</summary>
+    protected static Charactor KillDeer(Controller wolf, float x = 0, float z = 14)
     {
-        Teleport(wolf, 0, 12);
-        Charactor deer = Engine.Objects.First(g => g.name == "Deer").GetComponent<Charactor>();
+        Teleport(wolf, x, z - 2);
+        Charactor deer = Engine.Objects.First(g => g.name == "Deer" && g.transform.position == new Vector3(x, 0, z)).GetComponent<Charactor>();
         for (int i = 0; i < 200 && !deer.IsDeath; i++)
             Do("key Space");
         Do("wait 1.1");
         return deer;
+    }
+
+    /// <summary>Marks the first den (at 0, 24) and waits for the mark to finish.</summary>
+    protected static void MarkDen(Controller wolf)
+    {
+        Teleport(wolf, 0, 24);
+        Do("press Pee");
+        Do("wait 2.5");
     }
 }
