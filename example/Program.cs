@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -43,7 +44,7 @@ public static class Host
             Constants.isOnline = true;
             Constants.userName = "Player1";
             SingletonForScripts<GameManager>.Instance.LoadLevel(1);
-            Engine.Run(0.04f);
+            Engine.Run(Engine.LoadTime + 0.04f);
         }
     }
 
@@ -65,10 +66,12 @@ public static class Host
                 return "key " + words[1];
             case "send":
                 return Send(words[1], words[2], words.Skip(3).ToArray());
+            case "show":
+                return Show(string.Join(" ", words.Skip(1)));
             case "load":
                 SingletonForScripts<GameManager>.Instance.OnHomeButtonPress(int.Parse(words[1]));
                 Engine.Step();
-                return "loaded " + Application.loadedLevelName;
+                return Engine.LoadingScene != null ? "loading " + Engine.LoadingScene + " (wait to finish)" : "loaded " + Application.loadedLevelName;
             case "wait":
                 Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 return "waited " + words[1] + " s";
@@ -105,6 +108,8 @@ public static class Host
             CrossPlatformInputManager.SetButtonDown(name);
         else if (name == "NightVision")
             SingletonForScripts<EffectReferance>.Instance.ActiveNightVision();
+        else if (name == "CloseDenView")
+            GameObject.FindWithTag("LevelManager").GetComponent<LevelManager>().CloseDenView();
         else
             Player().UIButtonPress(name);
         Engine.Step();
@@ -117,9 +122,7 @@ public static class Host
         // Only a test's own call can report a paid purchase; the billing stand-in never does.
         if (method == "PurchaseCompleted" && args.Length > 1)
             args[1] = "false";
-        GameObject go = Engine.Objects.FirstOrDefault(g => g.name == target && g.activeInHierarchy)
-            ?? Engine.Objects.FirstOrDefault(g => g.name == target)
-            ?? Engine.Objects.FirstOrDefault(g => g.tag == target && g.activeInHierarchy);
+        GameObject go = Find(target);
         if (go == null)
             return "no object " + target;
         foreach (object receiver in go.GetComponents<Component>().Cast<object>().Concat(new object[] { go }))
@@ -136,10 +139,77 @@ public static class Host
         return "no method " + method + " on " + target;
     }
 
+    /// <summary>An object found by name (an active one first), else an active one by tag.</summary>
+    static GameObject Find(string target)
+    {
+        return Engine.Objects.FirstOrDefault(g => g.name == target && g.activeInHierarchy)
+            ?? Engine.Objects.FirstOrDefault(g => g.name == target)
+            ?? Engine.Objects.FirstOrDefault(g => g.tag == target && g.activeInHierarchy);
+    }
+
+    /// <summary>The editor's inspector: the object's place, children and texts, and its components' values.</summary>
+    static string Show(string target)
+    {
+        GameObject go = Find(target);
+        if (go == null)
+            return "no object " + target;
+        StringBuilder s = new StringBuilder();
+        s.AppendLine(go.name + ", tag " + go.tag + ", active " + go.activeSelf + (go.activeSelf && !go.activeInHierarchy ? " (under a hidden parent)" : "")
+            + ", at " + go.transform.position + " (local " + go.transform.localPosition + "), parent " + Value(go.transform.parent));
+        s.AppendLine("children: " + string.Join(", ", Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject)
+            .Select(c => c.name + (c.activeSelf ? "" : " (inactive)"))));
+        foreach (Text text in Texts(go.transform))
+            s.AppendLine("text " + text.name + ": " + text.text);
+        foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
+        {
+            s.AppendLine(c.GetType().Name + ":");
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.Name.Contains("<")))
+                    Member(s, f.Name, () => f.GetValue(c));
+            foreach (PropertyInfo p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                .Where(p => p.GetIndexParameters().Length == 0 && p.DeclaringType != typeof(Component) && p.DeclaringType != typeof(UnityEngine.Object)))
+                Member(s, p.Name, () => p.GetValue(c));
+        }
+        return s.ToString().TrimEnd();
+    }
+
+    static IEnumerable<Text> Texts(Transform t)
+    {
+        return t.GetComponents<Text>().Concat(Enumerable.Range(0, t.childCount).SelectMany(i => Texts(t.GetChild(i))));
+    }
+
+    static void Member(StringBuilder s, string name, Func<object> read)
+    {
+        object v;
+        try { v = read(); }
+        catch (Exception) { return; }
+        string text = Value(v);
+        if (text != null)
+            s.AppendLine("  " + name + " = " + text);
+    }
+
+    /// <summary>A number, bool, string, enum or vector as it reads, an engine object by its name (a component with its type), lists and dictionaries item by item; null for anything else.</summary>
+    static string Value(object v)
+    {
+        if (v == null)
+            return "null";
+        if (v is UnityEngine.Object)
+            return !(UnityEngine.Object)v ? "null" : ((UnityEngine.Object)v).name + (v is Component ? " (" + v.GetType().Name + ")" : "");
+        if (v is string || v is bool || v is Enum || v is Vector2 || v is Vector3 || v.GetType().IsPrimitive)
+            return Convert.ToString(v, CultureInfo.InvariantCulture);
+        IDictionary map = v as IDictionary;
+        if (map != null)
+            return "{" + string.Join(", ", map.Keys.Cast<object>().Select(k => Value(k) + ": " + (Value(map[k]) ?? map[k].GetType().Name))) + "}";
+        if (v is IEnumerable)
+            return "[" + string.Join(", ", ((IEnumerable)v).Cast<object>().Select(i => Value(i) ?? i.GetType().Name)) + "]";
+        return null;
+    }
+
     public static string Status()
     {
         StringBuilder s = new StringBuilder();
-        s.AppendLine("scene " + Application.loadedLevelName + ", mode " + GameManager.currentMode + ", state " + SingletonForScripts<GameManager>.Instance.GetCurrentGameState());
+        s.AppendLine("scene " + Application.loadedLevelName + ", mode " + GameManager.currentMode + ", state " + SingletonForScripts<GameManager>.Instance.GetCurrentGameState()
+            + ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
         Controller player = Player();
         if (player)
         {

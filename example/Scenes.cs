@@ -166,7 +166,8 @@ public static class Scenes
             button.SetActive(!HiddenButtons.Contains(name));
         }
         Hidden(UI("BloodSplash", hud.transform, typeof(Image)));
-        TextOn(UI("Level", hud.transform), "Lvl " + (UserPrefs.CurrentLevel + 1));
+        // Outside the HUD root, so that it is found while the HUD is hidden.
+        TextOn(UI("Level", null), "Lvl " + (UserPrefs.CurrentLevel + 1));
         UI(Constants.PlayerStatsArea, hud.transform);
         GameObject playerList = UI("PlayerList", hud.transform, typeof(PlayersInfo));
         playerList.GetComponent<PlayersInfo>().MessageText = TextOn(playerList, "");
@@ -212,7 +213,7 @@ public static class Scenes
         Prey("Deer", "Enemy", 0, 14, 10);
         Prey("Deer", "Enemy", -4, 17, 10);
         Prey("Bear", "EnemyBoss", -8, 30, 30);
-        At(Wolf("Rival", "Enemy", false, false, true), 7, 14);
+        At(Wolf("Rival", "Enemy", false, false, true), 7, 14).GetComponent<Controller>().setHealth(20);
         GameObject partner = At(Wolf("Luna", "PlayerPartner", true, false, false), -3, -3);
         partner.GetComponent<Controller>().DataKey = "Luna1";
         GameObject player = Wolf("Wolf", "Player", false, true, false);

@@ -343,8 +343,10 @@ public class Controller : Animal {
 
 
 		// Online only. count keeps the kill message, the XP and the quest report to one per
-		// controller, even though the dead target stays targeted for many frames.
+		// kill, even though the dead target stays targeted for many frames; a living target
+		// starts the count again.
 		if(GameManager.currentMode == GameManager.GameMode.ONLINE && _collisionSystem.TargetObject){
+			if(!_collisionSystem.TargetObject.GetComponent<Charactor>().IsDeath) count = 0;
 			if(_collisionSystem.TargetObject.GetComponent<Charactor>().IsDeath && count == 0 && _collisionSystem.TargetObject.tag != "Meat")
 			{
 				GameObject.Find("PlayerList").GetComponent<PlayersInfo>().KillMessage(_collisionSystem.TargetObject.name);
@@ -1113,7 +1115,6 @@ public class Controller : Animal {
 					}else{
 
 						SingletonForScripts<QuestManager>.Instance.TaskQuestCheck("Lion");
-						UserPrefs.ActiveClanMembers++;
 						_collisionSystem.ClanObject.GetComponent<Charactor>().JoinClan();
 						SingletonForScripts<UIReferenceManager>.Instance.HideButton("JoinClan");
 
@@ -1208,6 +1209,7 @@ public class Controller : Animal {
 			}
 			#endregion
 			Debug.Log("Write Storing Code here !!");
+			isGrabed = false;
 			if(GameManager.currentMode == GameManager.GameMode.OFFLINE)
 			{
 				// Stored food stops at StorageCapacity, but the object is still used up when full.
@@ -1263,7 +1265,9 @@ public class Controller : Animal {
 	}
 
 	void HideTargetButton(){
-		// Removes every marker tagged "Target" and resets the button sprite.
+		// Removes every marker tagged "Target", ends the electric marking and resets the button
+		// sprite.
+		activeElectricAttack = false;
 		if(GameObject.FindGameObjectsWithTag("Target").Length > 0){
 			foreach(GameObject child in GameObject.FindGameObjectsWithTag("Target"))
 			{
@@ -1645,9 +1649,9 @@ public class Controller : Animal {
 	
 	public void setOtherLeader(){
 		
-		if(IsDeath){
-			// && binds tighter than ||, so any living partner alone passes this test.
-			if(GameObject.FindGameObjectWithTag("PlayerPartner") != null || GameObject.FindGameObjectWithTag("deadPlayer") != null && GameObject.FindGameObjectWithTag("Player") != null ){
+		// The lead passes on only when no living leader remains.
+		if(IsDeath && GameObject.FindGameObjectWithTag("Player") == null){
+			if(GameObject.FindGameObjectWithTag("PlayerPartner") != null){
 				GameObject.FindGameObjectWithTag("PlayerPartner").GetComponent<Controller>().setPartnerOrPlayer(true);
 			}else{
 				Invoke("ReviveDelay" ,4);

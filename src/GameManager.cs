@@ -175,9 +175,9 @@ public class GameManager : SingletonForScripts<GameManager>
     public void SetCurrentPlayerSetUp()
     {
         Controller player = GameObject.FindWithTag("Player").GetComponent<Controller>();
-        player.Health += (int)Constants.IncresePlayerHealthBy[UserPrefs.CurrentLevel];
+        player.Health += (int)Constants.IncresePlayerHealthBy[UserPrefs.CurrentLevel - 1];
         player.setHealth(player.Health);
-        player.PlayerHealth.setHealth(player.getHealth(), player.Health);
+        player.GetComponent<PlayerStatsSystem>().PlayerStatsHandler.setHealth(player.getHealth(), player.Health);
     }
     #endregion
 

@@ -90,6 +90,8 @@ public class PlayerCollisionSystem : MonoBehaviour
             isSwim = false;
             ui.HideButton("Drink");
         }
+        if (ReferenceEquals(obj, TargetObject))
+            TargetObject = null;
         if (ReferenceEquals(obj, TargetEatObject))
             ForgetMeat();
         if (ReferenceEquals(obj, DenObject))

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.Utility;
 
 /// <summary>
 /// On every popup prefab (tag "PopUp"). The rewarded video before a revive belongs to the ad
@@ -32,7 +33,8 @@ public class PopUp : MonoBehaviour
                 }
                 break;
             case "Revive":
-                GameObject.FindWithTag("deadPlayer").GetComponent<Controller>().AliveAfterWatchVideo();
+                // The popup is for the last leader, whom the camera still follows.
+                Camera.main.GetComponent<SmoothFollow>().target.parent.GetComponent<Controller>().AliveAfterWatchVideo();
                 Destroy(gameObject);
                 break;
             case "Restart":

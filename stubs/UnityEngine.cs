@@ -210,6 +210,11 @@ namespace UnityEngine
         static int deferring;
         internal static int buildingTemplate;
         internal static string pendingScene;
+        internal static float pendingDue;
+        /// <summary>Game time a scene takes to load in the background.</summary>
+        public const float LoadTime = 0.1f;
+        /// <summary>The scene being loaded, or null.</summary>
+        public static string LoadingScene { get { return pendingScene; } }
         /// <summary>Exceptions thrown by game code; like Unity, the loop logs them and goes on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
@@ -278,7 +283,7 @@ namespace UnityEngine
                 destroyQueue.Remove(d);
                 DestroyNow(d.Key);
             }
-            if (pendingScene != null)
+            if (pendingScene != null && Time.time >= pendingDue)
             {
                 string scene = pendingScene;
                 pendingScene = null;

@@ -257,8 +257,8 @@ namespace UnityEngine
         /// <summary>Quit and OpenURL are only recorded here, for the host to read.</summary>
         public static bool quitRequested;
         public static string openedURL;
-        /// <summary>At the end of the frame the scene the host registered under this name replaces the current one.</summary>
-        public static AsyncOperation LoadLevelAsync(string name) { Engine.pendingScene = name; return new AsyncOperation(); }
+        /// <summary>Engine.LoadTime of game time later, at the end of that frame, the scene the host registered under this name replaces the current one.</summary>
+        public static AsyncOperation LoadLevelAsync(string name) { Engine.pendingScene = name; Engine.pendingDue = Time.time + Engine.LoadTime; return new AsyncOperation(); }
         public static void Quit() { quitRequested = true; }
         public static void OpenURL(string url) { openedURL = url; }
         internal static void Reset() { loadedLevelName = ""; quitRequested = false; openedURL = null; }

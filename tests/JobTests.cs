@@ -26,15 +26,18 @@ public class JobTests : World
             Assert.Equal(GameManager.GameState.MAINMENU, SingletonForScripts<GameManager>.Instance.GetCurrentGameState());
             Assert.Equal(7, UserPrefs.Gems);
             Assert.True(Find("MenuBG").GetComponent<AudioSource>().isPlaying);
-            SingletonForScripts<GameManager>.Instance.OnHomeButtonPress(2);
+            Assert.Equal("loading GamePlayOffline (wait to finish)", Do("load 2"));
             Assert.NotNull(GameObject.FindWithTag("LoadingUi"));
-            Engine.Step();
+            Do("wait 0.2");
             Assert.Equal("GamePlayOffline", Application.loadedLevelName);
-            Do("wait 0.1");
-            Assert.Equal("loaded GamePlay", Do("load 1"));
+            Assert.Null(GameObject.FindWithTag("LoadingUi"));
+            Do("load 1");
             Assert.Contains("interstitial shown", log.ToString());
+            Do("wait 0.2");
+            Assert.Equal("GamePlay", Application.loadedLevelName);
+            Do("load 0");
             Do("wait 0.1");
-            Assert.Equal("loaded MainMenu", Do("load 0"));
+            Assert.Equal("MainMenu", Application.loadedLevelName);
             Assert.Contains("Wolf1", PlayerPrefs.GetString("Units"));
             Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), g => g.name == "GameManager");
         }
@@ -99,6 +102,10 @@ public class JobTests : World
         Assert.Equal(Constants.XpKillAnimal, XP);
         Assert.Equal("Meat", deer.tag);
         Assert.Contains("Death", deer.GetComponent<Animator>().triggers);
+        Teleport(wolf, 7, 12);
+        Do("press Attack");
+        Assert.Contains("health = 18", Do("show Rival"));
+        Assert.Contains("IsDeath = False", Do("show Rival"));
     }
 
     [Fact]
@@ -126,7 +133,7 @@ public class JobTests : World
         Assert.Equal(0, UserPrefs.PowerAttack);
         Assert.False(Find("PowerAttack").GetComponent<Button>().interactable);
         Do("wait 0.3");
-        Assert.Equal(0.01f, Time.timeScale);
+        Assert.StartsWith("scene GamePlayOffline, mode OFFLINE, state MAINMENU, time scale 0.01", Do("status"));
         Do("wait 6");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(new Vector3(0, 0, 14), wolf.transform.position);
@@ -137,7 +144,7 @@ public class JobTests : World
     [Fact]
     public void Job08_ElectricAttackMarksDashesAndKills()
     {
-        PlayerPrefs.SetInt("ElectricAttack", 1);
+        PlayerPrefs.SetInt("ElectricAttack", 2);
         Controller wolf = Play();
         Do("press ElectricAttack");
         Assert.Equal(3, GameObject.FindGameObjectsWithTag("Target").Length);
@@ -147,12 +154,16 @@ public class JobTests : World
         ElectricAttakMarkTarget mark = GameObject.FindWithTag("Target").GetComponent<ElectricAttakMarkTarget>();
         Charactor target = mark.Target.GetComponent<Charactor>();
         Do("send Target OnTap");
-        Assert.Equal(0, UserPrefs.ElectricAttack);
-        Assert.False(Find("ElectricAttack").GetComponent<Button>().interactable);
+        Assert.Equal(1, UserPrefs.ElectricAttack);
         Do("wait 8");
         Assert.True(target.IsDeath);
         Assert.True(Vector3.Distance(wolf.transform.position, target.transform.position) < 9);
         Assert.Equal(1, Time.timeScale);
+        Do("press ElectricAttack");
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Target"));
+        Do("send Target OnTap");
+        Assert.Equal(0, UserPrefs.ElectricAttack);
+        Assert.False(Find("ElectricAttack").GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -199,6 +210,11 @@ public class JobTests : World
         Assert.True(deer.GetComponent<Rigidbody>().isKinematic);
         Do("press Grab");
         Assert.Null(deer.transform.parent);
+        Do("press Grab");
+        Do("press Store");
+        Charactor next = KillDeer(wolf, -4, 17);
+        Do("press Grab");
+        Assert.Same(wolf.DragPoint.transform, next.transform.parent);
     }
 
     [Fact]
@@ -232,7 +248,9 @@ public class JobTests : World
     [Fact]
     public void Job14_SleepTravelsInTimeAndWakes()
     {
-        MarkDen(Play());
+        PlayerPrefs.SetFloat("CurrentLevelXP", 350);
+        Controller wolf = Play();
+        MarkDen(wolf);
         float before = Get<UniStormMobileWeatherSystem_C>("UniStorm").startTime;
         Do("press Sleep");
         Assert.False(GameObject.FindWithTag("InGameHud"));
@@ -240,7 +258,9 @@ public class JobTests : World
         Assert.Contains("Sleep", Find("Luna").GetComponent<Animator>().triggers);
         Do("wait 7");
         Assert.True(Get<UniStormMobileWeatherSystem_C>("UniStorm").startTime - before > 0.05f);
-        Assert.Equal(Constants.XpMarkArea + Constants.XpSleep, XP);
+        Assert.Equal(350 + Constants.XpMarkArea + Constants.XpSleep, XP);
+        Assert.Equal(1, UserPrefs.CurrentLevel);
+        Assert.True(wolf.isWakeUp);
         Assert.True(GameObject.FindWithTag("InGameHud"));
     }
 
@@ -248,6 +268,7 @@ public class JobTests : World
     public void Job15_MateMakesOneCub()
     {
         PlayerPrefs.SetInt("QuestIndex", 2);
+        PlayerPrefs.SetFloat("CurrentLevelXP", 400);
         Controller wolf = Play();
         Teleport(wolf, -3, -1);
         Assert.True(Shown("Mate"));
@@ -255,6 +276,7 @@ public class JobTests : World
         Assert.Single(GameObject.FindGameObjectsWithTag("Cub"));
         Assert.True(UserPrefs.hasCub);
         Assert.Equal(3, PlayerPrefs.GetInt("QuestIndex"));
+        Assert.Equal(1, UserPrefs.CurrentLevel);
         Assert.False(GameObject.FindWithTag("InGameHud"));
         Do("wait 3.1");
         Assert.True(GameObject.FindWithTag("InGameHud"));
@@ -279,6 +301,7 @@ public class JobTests : World
         Assert.True(Shown("JoinClan"));
         Do("press JoinClan");
         Assert.Equal("PlayerPartner", rival.tag);
+        Assert.Equal(1, UserPrefs.ActiveClanMembers);
         Assert.Contains(rival.name, Constants.Lion_Names);
         Assert.Contains(rival.GetComponent<Controller>().DataKey, PlayerPrefs.GetString("Units"));
         Do("wait 0.2");
@@ -305,6 +328,8 @@ public class JobTests : World
     public void Job18_IdleWolfRestsAndMovingWakesIt()
     {
         Controller wolf = Play();
+        KillDeer(wolf);
+        Teleport(wolf, 40, 40);
         Do("wait 10.2");
         Assert.True(wolf.isResting);
         Assert.Equal("Rest", wolf.GetComponent<Animator>().triggers.Last());
@@ -328,7 +353,11 @@ public class JobTests : World
         Assert.Equal("PlayerPartner", wolf.tag);
 
         wolf = Play();
-        UnityEngine.Object.DestroyImmediate(Find("Luna"));
+        Controller luna = Get<Controller>("Luna");
+        Do("send Luna gethit 20");
+        Do("wait 4.1");
+        Assert.Same(wolf.gameObject, GameObject.FindGameObjectsWithTag("Player").Single());
+        Assert.Empty(GameObject.FindGameObjectsWithTag("PopUp"));
         Do("send Wolf gethit 20");
         Do("wait 3.9");
         Assert.Empty(GameObject.FindGameObjectsWithTag("PopUp"));
@@ -337,6 +366,7 @@ public class JobTests : World
         Assert.Equal("Revive(Clone)", GameObject.FindWithTag("PopUp").name);
         Do("send PopUp OnButtonPress Revive");
         Assert.False(wolf.IsDeath);
+        Assert.True(luna.IsDeath);
         Assert.Equal(20, wolf.getHealth());
         Assert.Same(wolf.gameObject, GameObject.FindWithTag("Player"));
 
@@ -344,8 +374,8 @@ public class JobTests : World
         Do("wait 4.1");
         Do("send PopUp OnButtonPress Restart");
         Do("wait 4.9");
-        Assert.Same(wolf.gameObject, GameObject.FindWithTag("deadPlayer"));
-        Do("wait 0.2");
+        Assert.True(wolf);
+        Do("wait 0.3");
         Assert.False(wolf);
         Assert.Equal("GamePlay", Application.loadedLevelName);
     }
@@ -361,7 +391,7 @@ public class JobTests : World
         Assert.Equal(1, UserPrefs.CurrentLevel);
         Assert.Equal("Lvl 2", Find("Level").GetComponentInChildren<Text>().text);
         Assert.Equal(2, UserPrefs.Gems);
-        Assert.Equal(20 + 8, wolf.getHealth());
+        Assert.Equal(20 + 10, wolf.getHealth());
         Assert.NotNull(GameObject.Find("LevelUpEffect(Clone)"));
         Assert.Equal("LevelUp(Clone)", GameObject.FindWithTag("PopUp").name);
         Do("send PopUp OnButtonPress Ok");
@@ -374,8 +404,10 @@ public class JobTests : World
         PlayerPrefs.SetInt("hasCub", 1);
         PlayerPrefs.SetInt("CurrentLevel", 5);
         PlayerPrefs.SetFloat("CurrentLevelXP", 3500);
-        Play();
+        wolf = Play(settle: 0.14f);
+        Assert.Null(wolf.PlayerHealth);
         Do("send LevelManager GivePoints");
+        Assert.Equal(20 + 4, wolf.getHealth());
         Assert.True(UserPrefs.isGrownCubUp);
         Assert.Single(GameObject.FindGameObjectsWithTag("PlayerPartner"), g => Constants.Lion_Names.Contains(g.name));
         Do("send LevelManager ActiveLioness");
@@ -453,10 +485,11 @@ public class JobTests : World
         Assert.Equal("Quit(Clone)", GameObject.FindWithTag("PopUp").name);
         Do("key Escape");
         Assert.Null(GameObject.FindWithTag("PopUp"));
-        UnityEngine.Object.Instantiate(Resources.Load(Constants.LoadingUi));
+        Do("load 2");
         Do("key Escape");
-        Do("wait 0.02");
         Assert.Null(GameObject.FindWithTag("LoadingUi"));
+        Assert.Null(GameObject.FindWithTag("PopUp"));
+        Do("wait 0.2");
         Do("key Escape");
         Do("send PopUp OnButtonPress Yes");
         Assert.True(Application.quitRequested);
@@ -469,7 +502,7 @@ public class JobTests : World
         GameObject cub = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(Constants.Cub), new Vector3(5, 0, 5), Quaternion.identity);
         Do("send LevelManager CubDenView 0");
         Assert.Same(cub.transform, Camera.main.GetComponent<SmoothFollow>().target);
-        Do("send LevelManager CloseDenView");
+        Do("press CloseDenView");
         Assert.Same(wolf.transform.FindChild("FollowTarget"), Camera.main.GetComponent<SmoothFollow>().target);
         Do("send LevelManager EatClanAnimation");
         Assert.NotNull(GameObject.Find("RibCage_Meat(Clone)"));
@@ -552,5 +585,7 @@ public class JobTests : World
         Do("wait 1.5");
         Assert.False(deer);
         Assert.Equal(Constants.XpKillAnimal + 25, XP);
+        KillDeer(wolf, -4, 17);
+        Assert.Equal(2 * Constants.XpKillAnimal + 25, XP);
     }
 }

@@ -25,14 +25,14 @@ public abstract class World : IDisposable
     }
 
     /// <summary>Into the offline level (online: the lobby's GamePlay), tutorial done unless asked.</summary>
-    protected static Controller Play(bool tutorialDone = true, bool online = false)
+    protected static Controller Play(bool tutorialDone = true, bool online = false, float settle = 0.3f)
     {
         PlayerPrefs.SetInt("IsTutorialFinished", tutorialDone ? 1 : 0);
         UserPrefs.FirstTimeGameRun = true;
         Host.Start(online);
         if (!online)
             Do("load 2");
-        Do("wait 0.2");
+        Do("wait " + settle);
         return Host.Player();
     }
 
