@@ -343,10 +343,9 @@ public class Controller : Animal {
 
 
 		// Online only. count keeps the kill message, the XP and the quest report to one per
-		// kill, even though the dead target stays targeted for many frames; a living target
-		// starts the count again.
+		// kill, even though the dead target stays targeted for many frames; each blow on a
+		// living target starts the count again.
 		if(GameManager.currentMode == GameManager.GameMode.ONLINE && _collisionSystem.TargetObject){
-			if(!_collisionSystem.TargetObject.GetComponent<Charactor>().IsDeath) count = 0;
 			if(_collisionSystem.TargetObject.GetComponent<Charactor>().IsDeath && count == 0 && _collisionSystem.TargetObject.tag != "Meat")
 			{
 				GameObject.Find("PlayerList").GetComponent<PlayersInfo>().KillMessage(_collisionSystem.TargetObject.name);
@@ -838,6 +837,7 @@ public class Controller : Animal {
 			if(isAttacking && !_collisionSystem.TargetObject.GetComponent<Charactor>().IsDeath && GameManager.currentMode == GameManager.GameMode.OFFLINE){
 								_collisionSystem.TargetObject.GetComponent<Charactor>().gethit(damageAmount);
 			}else if(isAttacking && !_collisionSystem.TargetObject.GetComponent<Charactor>().IsDeath && GameManager.currentMode == GameManager.GameMode.ONLINE){
+				count = 0;
 				_collisionSystem.TargetObject.GetComponent<Charactor>().CallGetHitRpc(damageAmount);
 			}
 				Invoke ("ResetAttack" , 0.1f);
@@ -848,9 +848,13 @@ public class Controller : Animal {
 	
 	/// <summary>
 	/// Online, only the owning client applies damage. Offline, the second block does the same and
-	/// also records the clan death.
+	/// also records the clan death. An enemy takes the hit as any other animal does.
 	/// </summary>
 	public  void gethit(float amount){
+		if(IsEnemy){
+			base.gethit(amount);
+			return;
+		}
 		
 		if(GameManager.currentMode == GameManager.GameMode.ONLINE && photonView.isMine){
 					if(SingletonForScripts<QualitySetting>.Instance.Blood){		
@@ -1122,6 +1126,7 @@ public class Controller : Animal {
 						UserPrefs.ActiveClanMembers++;
 						UserPrefs.KidToClan++;
 					UserPrefs.ClanMemberStat.Add(new ClanMemberStat(false,false,true, true,string.Empty));
+					UserPrefs.Save();
 				}
 			}else
 			{
@@ -1444,8 +1449,11 @@ public class Controller : Animal {
 		LockedObject.GetComponent<Charactor>().IsDeath = true;
 		if(GameManager.currentMode == GameManager.GameMode.OFFLINE)
 			LockedObject.GetComponent<Charactor>().QuickDeath();
-		else
+		else{
+			_collisionSystem.TargetObject = LockedObject;
+			count = 0;
 			LockedObject.GetComponent<Charactor>().CallQuickDeathRpc();
+		}
 			
 		gameObject.transform.LookAt(LockedObject.transform);
 		Camera.main.GetComponent<SmoothFollow>().RotationY = 0f;

@@ -162,6 +162,9 @@ public class LevelManager : MonoBehaviour {
 
                 Start_Xp();
                 UserPrefs.Save();
+                // A gain that passes another threshold levels up again for it.
+                if (CurrentLevelXP >= MaxLevelXP)
+                    IncreaseInXp(0);
 
 
             }
@@ -238,6 +241,7 @@ public class LevelManager : MonoBehaviour {
         GameObject Wolf = (GameObject)Instantiate(Resources.Load("WolfPrefabsRagdoll/WolfMalePartner"), GameObject.FindWithTag("Player").transform.position + new Vector3(15, 0, -15), Quaternion.identity);
         Wolf.GetComponent<Controller>().Name = Constants.Lion_Names[Random.Range(0,Constants.Lion_Names.Length)];
         Wolf.gameObject.name = Wolf.GetComponent<Controller>().Name;
+        Wolf.GetComponent<Controller>().SaveData();
         UserPrefs.Save();
     }
 

@@ -62,11 +62,22 @@ public class PlayerCollisionSystem : MonoBehaviour
         }
     }
 
-    // Meat that is eaten or stored is gone without a trigger exit.
+    // Meat that is eaten or stored is gone without a trigger exit, a wolf that dies can no longer
+    // join, and a target that has turned to meat is no longer one.
     void Update()
     {
         if (canEat && !TargetEatObject)
             ForgetMeat();
+        if (ClanObject && ClanObject.GetComponent<Charactor>().IsDeath)
+            ForgetClan();
+        if (TargetObject && TargetObject.tag == "Meat")
+            TargetObject = null;
+    }
+
+    void ForgetClan()
+    {
+        ClanObject = null;
+        SingletonForScripts<UIReferenceManager>.Instance.HideButton("JoinClan");
     }
 
     void ForgetMeat()
@@ -106,9 +117,6 @@ public class PlayerCollisionSystem : MonoBehaviour
             ui.HideButton("Mate");
         }
         if (ReferenceEquals(obj, ClanObject))
-        {
-            ClanObject = null;
-            ui.HideButton("JoinClan");
-        }
+            ForgetClan();
     }
 }

@@ -238,7 +238,7 @@ namespace UnityEngine
             contacts.Clear(); Errors.Clear();
             deferring = buildingTemplate = 0;
             pendingScene = null;
-            Time.Reset(); Input.EndFrame(); Random.Reset(); Application.Reset();
+            Time.Reset(); Input.EndFrame(); Application.Reset();
             UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
         }
 
@@ -263,8 +263,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance(FrameTime);
-            foreach (MonoBehaviour mb in Behaviours())
-                if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+            StartNew();
             foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
             Triggers();
             foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled) Call(mb, "Update");
@@ -288,7 +287,15 @@ namespace UnityEngine
                 string scene = pendingScene;
                 pendingScene = null;
                 LoadScene(scene);
+                // The loaded scene starts before any later input reaches it.
+                StartNew();
             }
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
         }
 
         static List<MonoBehaviour> Behaviours() { return Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList(); }

@@ -138,8 +138,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(1);
-        internal static void Reset() { rng = new System.Random(1); }
+        /// <summary>A new sequence on each run of the program, as in the engine.</summary>
+        static System.Random rng = new System.Random();
+        public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>The upper bound is excluded.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }

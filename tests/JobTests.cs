@@ -98,7 +98,7 @@ public class JobTests : World
         Do("press Attack");
         Assert.Equal(8, deer.getHealth());
         Assert.Same(deer.gameObject, Find("Luna").GetComponent<BehaviorTree>().GetVariable("EnemyTarget"));
-        KillDeer(wolf);
+        KillAnimal(wolf);
         Assert.Equal(Constants.XpKillAnimal, XP);
         Assert.Equal("Meat", deer.tag);
         Assert.Contains("Death", deer.GetComponent<Animator>().triggers);
@@ -171,7 +171,7 @@ public class JobTests : World
     {
         Controller wolf = Play();
         PlayerStatsSystem stats = wolf.GetComponent<PlayerStatsSystem>();
-        Charactor deer = KillDeer(wolf);
+        Charactor deer = KillAnimal(wolf);
         stats.CurrentHunger = 50;
         Assert.True(Shown("Eat"));
         Do("press Eat");
@@ -187,13 +187,13 @@ public class JobTests : World
     public void Job10_StoreKeepsTheMeatUpToCapacity()
     {
         Controller wolf = Play();
-        Charactor deer = KillDeer(wolf);
+        Charactor deer = KillAnimal(wolf);
         Do("press Store");
         Do("wait 0.1");
         Assert.Equal(1, UserPrefs.StoredFood);
         Assert.False(deer);
         Assert.False(Shown("Store"));
-        KillDeer(wolf, -4, 17);
+        KillAnimal(wolf, -4, 17);
         UserPrefs.StoredFood = Constants.StorageCapacity;
         Do("press Store");
         Assert.Equal(Constants.StorageCapacity, UserPrefs.StoredFood);
@@ -204,7 +204,7 @@ public class JobTests : World
     public void Job11_GrabCarriesAndDropsTheMeat()
     {
         Controller wolf = Play();
-        Charactor deer = KillDeer(wolf);
+        Charactor deer = KillAnimal(wolf);
         Do("press Grab");
         Assert.Same(wolf.DragPoint.transform, deer.transform.parent);
         Assert.True(deer.GetComponent<Rigidbody>().isKinematic);
@@ -212,7 +212,7 @@ public class JobTests : World
         Assert.Null(deer.transform.parent);
         Do("press Grab");
         Do("press Store");
-        Charactor next = KillDeer(wolf, -4, 17);
+        Charactor next = KillAnimal(wolf, -4, 17);
         Do("press Grab");
         Assert.Same(wolf.DragPoint.transform, next.transform.parent);
     }
@@ -307,6 +307,13 @@ public class JobTests : World
         Do("wait 0.2");
         Assert.NotNull(rival.GetComponent<PlayerStatsSystem>().PlayerStatsHandler);
         Assert.False(Shown("JoinClan"));
+        // The join is saved with its counts; the next run's rival, once killed, can't join.
+        Play();
+        Assert.Equal(1, UserPrefs.ActiveClanMembers);
+        Assert.Single(UserPrefs.ClanMemberStat);
+        rival = KillAnimal(Host.Player(), 7, 14).gameObject;
+        Assert.False(Shown("JoinClan"));
+        Assert.Equal("Meat", rival.tag);
     }
 
     [Fact]
@@ -328,7 +335,8 @@ public class JobTests : World
     public void Job18_IdleWolfRestsAndMovingWakesIt()
     {
         Controller wolf = Play();
-        KillDeer(wolf);
+        // Killed from the edge of bite reach, the deer never touches the wolf's trigger.
+        KillAnimal(wolf, 0, 14, 3.1f);
         Teleport(wolf, 40, 40);
         Do("wait 10.2");
         Assert.True(wolf.isResting);
@@ -387,15 +395,21 @@ public class JobTests : World
         Do("send LevelManager IncreaseInXp 40");
         Assert.Equal("Xp +40", Find("GetPoints(Clone)").GetComponentInChildren<Text>().text);
         Assert.Equal("XP : 40/500", Get<LevelManager>("LevelManager").XpText.text);
+        // 1040 passes 500, 850 and 1000: three level-ups, and the next gain still counts.
         Do("send LevelManager GivePoints");
-        Assert.Equal(1, UserPrefs.CurrentLevel);
-        Assert.Equal("Lvl 2", Find("Level").GetComponentInChildren<Text>().text);
-        Assert.Equal(2, UserPrefs.Gems);
-        Assert.Equal(20 + 10, wolf.getHealth());
+        Assert.Equal(3, UserPrefs.CurrentLevel);
+        Assert.Equal("Lvl 4", Find("Level").GetComponentInChildren<Text>().text);
+        Assert.Equal(6, UserPrefs.Gems);
+        Assert.Equal(20 + 10 + 8 + 6, wolf.getHealth());
+        Do("send LevelManager IncreaseInXp 40");
+        Assert.Equal("XP : 1080/1600", Get<LevelManager>("LevelManager").XpText.text);
         Assert.NotNull(GameObject.Find("LevelUpEffect(Clone)"));
         Assert.Equal("LevelUp(Clone)", GameObject.FindWithTag("PopUp").name);
-        Do("send PopUp OnButtonPress Ok");
-        Do("wait 3");
+        for (int i = 0; i < 10 && !GameObject.Find("Enjoying(Clone)"); i++)
+        {
+            Do("send PopUp OnButtonPress Ok");
+            Do("wait 1");
+        }
         Assert.Equal("Enjoying(Clone)", GameObject.FindWithTag("PopUp").name);
         Do("send PopUp OnButtonPress Yes");
         Assert.True(UserPrefs.hasRated);
@@ -412,6 +426,9 @@ public class JobTests : World
         Assert.Single(GameObject.FindGameObjectsWithTag("PlayerPartner"), g => Constants.Lion_Names.Contains(g.name));
         Do("send LevelManager ActiveLioness");
         Assert.NotNull(GameObject.Find("WolfFemalePartner(Clone)"));
+        // The grown wolf is saved at once and comes back in the next run.
+        Play();
+        Assert.Single(GameObject.FindGameObjectsWithTag("PlayerPartner"), g => Constants.Lion_Names.Contains(g.name));
     }
 
     [Fact]
@@ -539,9 +556,9 @@ public class JobTests : World
     {
         PlayerPrefs.SetInt("QuestIndex", 1);
         Controller wolf = Play();
-        KillDeer(wolf);
+        KillAnimal(wolf);
         Assert.Equal(1, PlayerPrefs.GetInt("QuestProgress"));
-        KillDeer(wolf, -4, 17);
+        KillAnimal(wolf, -4, 17);
         Assert.Equal(2 * Constants.XpKillAnimal + Constants.BigQuestCompletePrize, XP);
         Assert.Equal("Hunt two deer", Find("Quest Complete(Clone)").GetComponent<PopUp>().MessageText.text);
         Assert.Equal(2, PlayerPrefs.GetInt("QuestIndex"));
@@ -578,14 +595,33 @@ public class JobTests : World
         Assert.True(GameObject.FindWithTag("InGameHud"));
         Assert.NotNull(wolf.transform.FindChild("RunEffect(Clone)"));
         Assert.Null(Find("Remote").transform.FindChild("RunEffect(Clone)"));
-        Charactor deer = KillDeer(wolf);
-        Assert.Equal("Player1 killed Deer", Find("PlayerList").GetComponent<PlayersInfo>().MessageText.text);
+        Text message = Find("PlayerList").GetComponent<PlayersInfo>().MessageText;
+        // Deer A is bitten to 2, deer B dies of an electric attack, then A of one bite: each kill counts once.
+        Teleport(wolf, 0, 12);
+        for (int i = 0; i < 4; i++)
+        {
+            Do("key Space");
+            Do("wait 0.2");
+        }
+        Charactor deer = Find("Deer").GetComponent<Charactor>();
+        Assert.Equal(2, deer.getHealth());
+        Do("press ElectricAttack");
+        GameObject.FindGameObjectsWithTag("Target").Select(g => g.GetComponent<ElectricAttakMarkTarget>()).First(m => m.Target.position.x == -4).OnTap();
+        Do("wait 8");
+        Assert.Equal("Player1 killed Deer", message.text);
         Assert.Equal(Constants.XpKillAnimal, XP);
+        Teleport(wolf, 0, 12);
+        Do("key Space");
+        Do("wait 1.1");
+        Assert.Equal(2 * Constants.XpKillAnimal, XP);
         Do("press Eat");
         Do("wait 1.5");
         Assert.False(deer);
-        Assert.Equal(Constants.XpKillAnimal + 25, XP);
-        KillDeer(wolf, -4, 17);
         Assert.Equal(2 * Constants.XpKillAnimal + 25, XP);
+        // The rival wolf takes online bites as any animal.
+        Charactor rival = KillAnimal(wolf, 7, 14);
+        Assert.Equal("Meat", rival.tag);
+        Assert.Equal("Player1 killed Rival", message.text);
+        Assert.Equal(3 * Constants.XpKillAnimal + 25, XP);
     }
 }

@@ -152,7 +152,7 @@ public class RuleTests : World
     {
         PlayerPrefs.SetInt("CurrentTutorialNumber", 3);
         Controller wolf = Play(tutorialDone: false);
-        KillDeer(wolf);
+        KillAnimal(wolf);
         Assert.Equal(4, UserPrefs.CurrentTutorialNumber);
         Do("send TutorialManager NextState");
         Assert.False(UserPrefs.IsTutorialFinished);

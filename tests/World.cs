@@ -17,6 +17,7 @@ public abstract class World : IDisposable
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "wolf-tests-PlayerPrefs.json");
         PlayerPrefs.DeleteAll();
         UserPrefs.FirstTimeGameRun = true;
+        UnityEngine.Random.InitState(1);
     }
 
     public void Dispose()
@@ -67,15 +68,15 @@ public abstract class World : IDisposable
         return SingletonForScripts<UIReferenceManager>.Instance.GetButtonReferance(button).activeInHierarchy;
     }
 
-    /// <summary>Kills the deer standing at x, z (the first one ahead of the start by default) with plain attacks.</summary>
-    protected static Charactor KillDeer(Controller wolf, float x = 0, float z = 14)
+    /// <summary>Kills the animal standing at x, z (the first deer ahead of the start by default) with plain attacks from reach behind it.</summary>
+    protected static Charactor KillAnimal(Controller wolf, float x = 0, float z = 14, float reach = 2)
     {
-        Teleport(wolf, x, z - 2);
-        Charactor deer = Engine.Objects.First(g => g.name == "Deer" && g.transform.position == new Vector3(x, 0, z)).GetComponent<Charactor>();
-        for (int i = 0; i < 200 && !deer.IsDeath; i++)
+        Teleport(wolf, x, z - reach);
+        Charactor animal = Engine.Objects.First(g => g.GetComponent<Charactor>() && g.transform.position == new Vector3(x, 0, z)).GetComponent<Charactor>();
+        for (int i = 0; i < 200 && !animal.IsDeath; i++)
             Do("key Space");
         Do("wait 1.1");
-        return deer;
+        return animal;
     }
 
     /// <summary>Marks the first den (at 0, 24) and waits for the mark to finish.</summary>
