@@ -284,9 +284,8 @@ public class Controller : Animal {
 		SetMaleFemale(!isFemale);
 	}
 	public void SaveData(){
-		// A missing key becomes the object's name plus a number from 1 to 14, because the integer
-		// Random.Range excludes its upper bound.
-		if(DataKey == null)	DataKey = gameObject.name + Random.Range(1,15);
+		// A missing key becomes the object's name plus a new unique number.
+		if(DataKey == null)	DataKey = gameObject.name + System.Guid.NewGuid().ToString("N");
 		if(isFemale){
 			Gender = "F";
 		}else{
@@ -374,11 +373,10 @@ public class Controller : Animal {
 			CalculateElectricAttackPath(LockedObject.transform);
 			if(LockedObject.transform.parent != null)
 			{
-				// A parented target is resolved through InverseTransformVector on its parent, the
-				// same way as in ElectricAttackOnSelectedTarget, so both distances are measured
-				// alike.
-				ElectricObjDistance = Vector3.Distance(transform.position,LockedObject.transform.parent.transform.InverseTransformVector(LockedObject.transform.position));
-			GetComponent<NavMeshAgent>().SetDestination(LockedObject.transform.parent.transform.InverseTransformVector(LockedObject.transform.position));
+				// A parented target is measured at its world position, the same way as in
+				// ElectricAttackOnSelectedTarget, so both distances are measured alike.
+				ElectricObjDistance = Vector3.Distance(transform.position,LockedObject.transform.position);
+			GetComponent<NavMeshAgent>().SetDestination(LockedObject.transform.position);
 			}else{
 				ElectricObjDistance = Vector3.Distance(transform.position,LockedObject.transform.position);
 				GetComponent<NavMeshAgent>().SetDestination(LockedObject.transform.position);
@@ -507,14 +505,15 @@ public class Controller : Animal {
 	}
 	
 	/// <summary>
-	/// Drifts the orbit angle back toward zero at 25 degrees per second while moving forward.
+	/// Drifts the orbit angle back toward zero at 25 degrees per second while moving forward, and
+	/// stops at zero.
 	/// </summary>
 	void ResetCameraRotationOnMove(){
 		if(CameraSmoothFollow.RotationY > 0){ 
-			CameraSmoothFollow.RotationY -= 25 * Time.deltaTime;
+			CameraSmoothFollow.RotationY = Mathf.Clamp(CameraSmoothFollow.RotationY - 25 * Time.deltaTime, 0, CameraSmoothFollow.RotationY);
 		}
 		else if(CameraSmoothFollow.RotationY < 0){
-			CameraSmoothFollow.RotationY += 25 * Time.deltaTime;
+			CameraSmoothFollow.RotationY = Mathf.Clamp(CameraSmoothFollow.RotationY + 25 * Time.deltaTime, CameraSmoothFollow.RotationY, 0);
 		}
 
 		else if(CameraSmoothFollow.RotationY < 1 && CameraSmoothFollow.RotationY > -1){
@@ -1316,7 +1315,7 @@ public class Controller : Animal {
 		Vector3 newVec;
 		if(LockedObject.transform.parent != null)
 		{
-			newVec = LockedObject.transform.parent.transform.InverseTransformVector(target.position);
+			newVec = target.position;
 		}else{
 			newVec = target.position;
 		}
@@ -1949,9 +1948,8 @@ public class Controller : Animal {
 		
 		_collisionSystem.ClanObject.GetComponent<PlayerStatsSystem>().Awake();
 		
-		// The key suffix runs from 1 to 14, so two members with the same name can end up with the
-		// same key.
-		_collisionSystem.ClanObject.GetComponent<Controller>().DataKey = name + Random.Range(1,15);
+		// The key suffix is unique, so two members with the same name keep their own records.
+		_collisionSystem.ClanObject.GetComponent<Controller>().DataKey = name + System.Guid.NewGuid().ToString("N");
 		_collisionSystem.ClanObject.GetComponent<Controller>().SaveData();
 		SingletonForScripts<UIReferenceManager>.Instance.HideButton("JoinClan");
 	}
@@ -1972,7 +1970,7 @@ public class Controller : Animal {
 		gameObject.gameObject.tag = "PlayerPartner";
 		gameObject.GetComponent<PlayerStatsSystem>().enabled = true;
 		
-		gameObject.GetComponent<Controller>().DataKey = name + Random.Range(1,15);
+		gameObject.GetComponent<Controller>().DataKey = name + System.Guid.NewGuid().ToString("N");
 		gameObject.GetComponent<Controller>().SaveData();
 		SingletonForScripts<UIReferenceManager>.Instance.HideButton("JoinClan");
 	}

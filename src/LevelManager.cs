@@ -132,7 +132,8 @@ public class LevelManager : MonoBehaviour {
         }
         if (UserPrefs.IsTutorialFinished || GameManager.currentMode == GameManager.GameMode.ONLINE)
         {
-            if (CurrentLevelXP >= MaxLevelXP)
+            // The last entry of the level tables is the final level: its threshold levels up no more.
+            if (CurrentLevelXP >= MaxLevelXP && UserPrefs.CurrentLevel < Constants.XpRequiredToCompleteLevel.Length - 1)
             {
                 if (UserPrefs.IsTutorialFinished || GameManager.currentMode == GameManager.GameMode.ONLINE)
                 {

@@ -199,10 +199,9 @@ public class LevelMap : MonoBehaviour
                     _playerBlip.transform.GetChild(0).GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 0, -player.transform.eulerAngles.y);
                     _playerBlip.localEulerAngles = new Vector3(0, 0, 0);
                 }
-                // This is re-queried on each pass, so after the loop it holds every clone. It is
-                // assigned only when at least one Player-tagged object exists.
-                arrPlayerBlips = GameObject.FindGameObjectsWithTag("PlayerBlip");
             }
+            // Queried after the loop, so it holds every clone, and none when no player is found.
+            arrPlayerBlips = GameObject.FindGameObjectsWithTag("PlayerBlip");
         }
     }
     /// <summary>

@@ -164,6 +164,18 @@ public class JobTests : World
         Do("send Target OnTap");
         Assert.Equal(0, UserPrefs.ElectricAttack);
         Assert.False(Find("ElectricAttack").GetComponent<Button>().interactable);
+        // A target under a turned parent is reached where it stands.
+        wolf = Play();
+        GameObject herd = new GameObject("Herd");
+        herd.transform.position = new Vector3(30, 0, 0);
+        herd.transform.rotation = Quaternion.Euler(0, 180, 0);
+        target = Engine.Objects.First(g => g.transform.position == new Vector3(0, 0, 14)).GetComponent<Charactor>();
+        target.transform.parent = herd.transform;
+        Do("press ElectricAttack");
+        GameObject.FindGameObjectsWithTag("Target").Select(g => g.GetComponent<ElectricAttakMarkTarget>()).First(m => m.Target == target.transform).OnTap();
+        Do("wait 8");
+        Assert.True(target.IsDeath);
+        Assert.True(Vector3.Distance(wolf.transform.position, target.transform.position) < 9);
     }
 
     [Fact]
@@ -429,6 +441,14 @@ public class JobTests : World
         // The grown wolf is saved at once and comes back in the next run.
         Play();
         Assert.Single(GameObject.FindGameObjectsWithTag("PlayerPartner"), g => Constants.Lion_Names.Contains(g.name));
+        // The final level's threshold levels up no more.
+        PlayerPrefs.SetInt("CurrentLevel", 19);
+        PlayerPrefs.SetFloat("CurrentLevelXP", 499500);
+        Play();
+        Do("send LevelManager GivePoints");
+        Do("wait 0.1");
+        Assert.Equal(19, UserPrefs.CurrentLevel);
+        Assert.Equal("Lvl 20", Find("Level").GetComponentInChildren<Text>().text);
     }
 
     [Fact]
