@@ -724,14 +724,14 @@ public class Controller : Animal {
 		if(RunEffect == null) return;
 		
 		if(FootEffect)
-			offset = transform.eulerAngles.y - FootEffect.GetComponent<ParticleSystem>().startRotation*57.29578f;
+			offset = transform.eulerAngles.y - FootEffect.GetComponent<ParticleSystem>().startRotation*Mathf.Rad2Deg;
 		
 		if(FootEffect){
 			if(value > 0)
 			{
 				FootEffect.SetActive(true);
-				FootEffect.GetComponent<ParticleSystem>().startRotation = (transform.eulerAngles.y)*0.0174532925f;
-				FootEffect.transform.GetChild(0).GetComponent<ParticleSystem>().startRotation = (transform.eulerAngles.y)*0.0174532925f;
+				FootEffect.GetComponent<ParticleSystem>().startRotation = (transform.eulerAngles.y)*Mathf.Deg2Rad;
+				FootEffect.transform.GetChild(0).GetComponent<ParticleSystem>().startRotation = (transform.eulerAngles.y)*Mathf.Deg2Rad;
 				
 			}else{
 				FootEffect.SetActive(false);
@@ -1984,7 +1984,7 @@ public class Controller : Animal {
 		elapsed += Time.deltaTime;
 		if(elapsed  > 1){
 			elapsed -= 1f;
-			NavMesh.CalculatePath(transform.position, target.position, -1, path);
+			NavMesh.CalculatePath(transform.position, target.position, NavMesh.AllAreas, path);
 		}
 		
 		for(int i=0; i < path.corners.Length-1;i++){

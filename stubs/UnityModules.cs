@@ -166,6 +166,7 @@ namespace UnityEngine
 
     public static class NavMesh
     {
+        public const int AllAreas = -1;
         /// <summary>Every path is the straight line between the two points.</summary>
         public static bool CalculatePath(Vector3 source, Vector3 target, int areaMask, NavMeshPath path)
         {
