@@ -313,8 +313,7 @@ public class Controller : Animal {
 		float x = float.Parse(temp[0]);
 		float y = float.Parse(temp[1]);
 		float z = float.Parse(temp[2]);
-		Vector3 rValue = new Vector3(x, y, z);
-		return rValue;
+		return new Vector3(x, y, z);
 	}
 	public void StartCallWhenPlayerChange () {
 		if(PartnerAI.enabled){
@@ -371,16 +370,10 @@ public class Controller : Animal {
 		// 18 units from 30 to 80 away, and at 9 units from 30 or closer.
 		if(isElectricAttack && measureDistance){
 			CalculateElectricAttackPath(LockedObject.transform);
-			if(LockedObject.transform.parent != null)
-			{
-				// A parented target is measured at its world position, the same way as in
-				// ElectricAttackOnSelectedTarget, so both distances are measured alike.
-				ElectricObjDistance = Vector3.Distance(transform.position,LockedObject.transform.position);
+			// A parented target is measured at its world position too, the same way as in
+			// ElectricAttackOnSelectedTarget, so both distances are measured alike.
+			ElectricObjDistance = Vector3.Distance(transform.position,LockedObject.transform.position);
 			GetComponent<NavMeshAgent>().SetDestination(LockedObject.transform.position);
-			}else{
-				ElectricObjDistance = Vector3.Distance(transform.position,LockedObject.transform.position);
-				GetComponent<NavMeshAgent>().SetDestination(LockedObject.transform.position);
-			}
 			
 			if(StarDistance > 80f && ElectricObjDistance < 25f)
 			{
@@ -1312,15 +1305,8 @@ public class Controller : Animal {
 		}
 		#endregion
 		LockedObject = target.gameObject;	
-		Vector3 newVec;
-		if(LockedObject.transform.parent != null)
-		{
-			newVec = target.position;
-		}else{
-			newVec = target.position;
-		}
 
-		StarDistance = Vector3.Distance(this.transform.position, newVec);
+		StarDistance = Vector3.Distance(this.transform.position, target.position);
 		
 		// Restores normal speed in case a slowed power attack is still running, so the dash is not
 		// crawling.
@@ -1347,7 +1333,7 @@ public class Controller : Animal {
 			LockedObject.GetComponent<NavMeshAgent>().enabled = false;
 		}
 		
-		GetComponent<NavMeshAgent>().SetDestination(newVec);
+		GetComponent<NavMeshAgent>().SetDestination(target.position);
 		GetComponent<NavMeshAgent>().speed = 100;
 		GetComponent<NavMeshAgent>().acceleration = 12;
 		
@@ -1903,8 +1889,7 @@ public class Controller : Animal {
 	/// Picks one of three child points with equal odds.
 	/// </summary>
 	public GameObject GetRandomPoint(){
-		int ran = Random.Range(0,3);
-		switch (ran) {
+		switch (Random.Range(0,3)) {
 			case 0 : return gameObject.transform.FindChild("PointA").gameObject;
 			case 1 : return gameObject.transform.FindChild("PointB").gameObject; 
 			case 2 : return gameObject.transform.FindChild("PointC").gameObject; 

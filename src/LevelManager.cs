@@ -190,7 +190,7 @@ public class LevelManager : MonoBehaviour {
         }
         
             SingletonForScripts<GAManager>.Instance.LogDesignEvent("GamePlay:LevelUp"+UserPrefs.CurrentLevel);
-            GameObject levelUp = (GameObject)Instantiate(Resources.Load("UI/LevelUp"), new Vector3(0, 0, 0), Quaternion.identity);
+            Instantiate(Resources.Load("UI/LevelUp"), new Vector3(0, 0, 0), Quaternion.identity);
         
     }
 
